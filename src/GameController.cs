@@ -302,6 +302,7 @@ public class GameController : MonoBehaviour {
 
     public void RestartPause()
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene("GamePlay");
     }
 
@@ -325,7 +326,7 @@ public class GameController : MonoBehaviour {
     {
         AdNetwork.ShowChartBoost();
         // A timeScale of 0 also stalls WaitForSeconds coroutines until resume sets it back to 1.
-        // home and homepause restore it because it carries over scene loads.
+        // home, homepause and RestartPause restore it because it carries over scene loads.
         Time.timeScale = 0;
         controls.SetActive(false);
         meter.SetActive(false);
