@@ -42,7 +42,7 @@ public static class Program
                 Click(words[1]);
                 break;
             case "frames":
-                for (int i = 0; i < int.Parse(words[1]); i++)
+                for (int n = int.Parse(words[1]); n > 0; n--)
                 {
                     Engine.Frame(FrameLength);
                 }
