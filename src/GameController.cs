@@ -144,8 +144,9 @@ public class GameController : MonoBehaviour {
             currentMotorBike.GetComponent<Rigidbody>().isKinematic = true;
 
 
-            // Silence every active listener and source. FindObjectsOfType skips inactive objects,
-            // so the audioSource entry activated after this sweep is left alone.
+            // Silence every active listener and source but audio, which plays the clap.
+            // FindObjectsOfType skips inactive objects, so the audioSource entry activated after this
+            // sweep is left alone.
             AudioListener[] allAudioListeners = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
             foreach (AudioListener aL in allAudioListeners)
             {
@@ -158,7 +159,7 @@ public class GameController : MonoBehaviour {
             AudioSource[] allAudios = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
             foreach (AudioSource audio in allAudios)
             {
-                if (audio.enabled)
+                if (audio.enabled && audio != this.audio)
                 {
                     audio.enabled = false;
                 }
@@ -347,10 +348,10 @@ public class GameController : MonoBehaviour {
     public void LevelUnlock()
     {
         // Advances only when the highest unlocked level is won, and never past 5. Stored 2 and
-        // winning level 2 gives 3; winning level 1 leaves 2.
-        if (StaticVariables.levelId == PlayerPrefs.GetInt(StaticVariables.LevelPrefs)) {
+        // winning level 2 gives 3; winning level 1 leaves 2. An unset key counts as 1.
+        if (StaticVariables.levelId == PlayerPrefs.GetInt(StaticVariables.LevelPrefs, 1)) {
             if (StaticVariables.levelId < 5) {
-                PlayerPrefs.SetInt(StaticVariables.LevelPrefs, PlayerPrefs.GetInt(StaticVariables.LevelPrefs) + 1);
+                PlayerPrefs.SetInt(StaticVariables.LevelPrefs, PlayerPrefs.GetInt(StaticVariables.LevelPrefs, 1) + 1);
             }
         }
 

@@ -11,10 +11,10 @@ public class LevelLockControl : MonoBehaviour
     void Start()
     {
         Time.timeScale = 1;
-        UnlockedLevels = PlayerPrefs.GetInt(StaticVariables.LevelPrefs);
+        UnlockedLevels = PlayerPrefs.GetInt(StaticVariables.LevelPrefs, UnlockedLevels);
         AdNetwork.ShowChartBoost();
         // Hides the first UnlockedLevels lock images, so a stored 3 opens levels 1-3. An unset key
-        // reads 0 and hides none.
+        // keeps the default 1 and opens level 1.
         for (int i = 0; i < UnlockedLevels; i++)
         {
             LockImages[i].SetActive(false);

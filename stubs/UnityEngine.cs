@@ -207,12 +207,13 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
     }
 
-    /// <summary>Saved ints, kept in memory for the run; an unset key reads 0.</summary>
+    /// <summary>Saved ints, kept in memory for the run; an unset key reads the default given, or 0.</summary>
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, int> values = new Dictionary<string, int>();
-        public static int GetInt(string key) { return values.TryGetValue(key, out var value) ? value : 0; }
+        public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var value) ? value : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
+        public static void DeleteKey(string key) { values.Remove(key); }
     }
 
     public static class Application

@@ -92,6 +92,10 @@ public class GameTests
         Assert.False(Shown("LevelLock1") || Shown("LevelLock2") || Shown("LevelLock3"));
         Assert.True(Shown("LevelLock4") && Shown("LevelLock5"));
         Assert.Contains("ad: interstitial", output);
+        PlayerPrefs.DeleteKey("LevelPrefs");
+        Run("load LevelSelection", "frames 1");
+        Assert.False(Shown("LevelLock1"));
+        Assert.True(Shown("LevelLock2"));
     }
 
     [Fact]
@@ -226,6 +230,9 @@ public class GameTests
         Assert.Equal(2, PlayerPrefs.GetInt("LevelPrefs"));
         Run("pref LevelPrefs 5", "set levelId 5", "click LevelUnlock");
         Assert.Equal(5, PlayerPrefs.GetInt("LevelPrefs"));
+        PlayerPrefs.DeleteKey("LevelPrefs");
+        Run("set levelId 1", "click LevelUnlock");
+        Assert.Equal(2, PlayerPrefs.GetInt("LevelPrefs"));
     }
 
     [Fact]
