@@ -175,7 +175,7 @@ public class GameController : MonoBehaviour {
             controls.SetActive(false);
             meter.SetActive(false);
             powerBar.SetActive(false);
-            PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + LevelBounties[StaticVariables.levelId-1]);
+            PlayerPrefs.SetInt(StaticVariables.Cash, PlayerPrefs.GetInt(StaticVariables.Cash) + LevelBounties[StaticVariables.levelId-1]);
             StartCoroutine(LevelCompleteSub());
         }
 

@@ -6,7 +6,7 @@ public class StaticVariables
     public static int levelId = 1;
     public static int CharachterId = 0;
 
-    // PlayerPrefs keys. GameController pays the bounty into the literal key "Cash".
+    // PlayerPrefs keys.
     public static string Cash = "Cash";
     public static string CharPrefs = "CharPrefs";
     public static string LevelPrefs = "LevelPrefs";
