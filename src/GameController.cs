@@ -96,7 +96,7 @@ public class GameController : MonoBehaviour {
         }
        
 
-        currentLevel = levels[StaticVariables.levelId - 1].gameObject;
+        currentLevel = levels[StaticVariables.levelId - 1];
         currentLevel.SetActive(true);
 
         levelNo.text = StaticVariables.levelId.ToString();
