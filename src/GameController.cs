@@ -157,11 +157,11 @@ public class GameController : MonoBehaviour {
             }
 
             AudioSource[] allAudios = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
-            foreach (AudioSource audio in allAudios)
+            foreach (AudioSource source in allAudios)
             {
-                if (audio.enabled && audio != this.audio)
+                if (source.enabled && source != audio)
                 {
-                    audio.enabled = false;
+                    source.enabled = false;
                 }
             }
 
