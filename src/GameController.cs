@@ -234,14 +234,14 @@ public class GameController : MonoBehaviour {
         StaticVariables.objective = true;
         mainCamera.SetActive(true);
         StartCoroutine(levelStartForCoroutine());
-        StartCoroutine(pickUpSound());
+        StartCoroutine(startCountdownSound());
         
     }
 
 	/// <summary>
 	/// Four start sounds, one second apart, running alongside the start screen.
 	/// </summary>
-	IEnumerator pickUpSound() {
+	IEnumerator startCountdownSound() {
 		audio.PlayOneShot (startGameSound);
 		yield return new WaitForSeconds (1);
 		audio.PlayOneShot (startGameSound);
