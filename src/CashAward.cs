@@ -7,7 +7,7 @@ public class CashAward : MonoBehaviour
     public int[] LevelBouties;
     int LevelBounty;
 
-    int LevelBountyInitialValue;
+    int LevelBountyShownValue;
     public Text totalCash;
     // Start is called before the first frame update
     void Start()
@@ -20,12 +20,12 @@ public class CashAward : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (LevelBountyInitialValue < LevelBounty)
+        if (LevelBountyShownValue < LevelBounty)
         {
             // Rises 100 per frame, so a bounty of 500 is reached in five frames.
-            LevelBountyInitialValue += 100;
+            LevelBountyShownValue += 100;
         }
 
-        CashAwardText.text = LevelBountyInitialValue.ToString();
+        CashAwardText.text = LevelBountyShownValue.ToString();
     }
 }
